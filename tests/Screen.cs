@@ -52,6 +52,14 @@ namespace ZENLEREX.Client.PM.Tests
 		{
 			return string.Join(",", new string[] { "TaxGrade", "TaxLowLimit", "TaxUpLimit", "TaxRate", "QuickDeduct" }.Select(c => Convert.ToString(this.Grid[iRow, c])));
 		}
+		// Types Text into a cell as the user does, leaving the cell in edit.
+		public void Type(int iRow, string Column, string Text)
+		{
+			this.Grid.Row = iRow;
+			this.Grid.Col = this.Grid.Cols[Column].Index;
+			this.Grid.BeginEdit(true);
+			this.Grid.EditingControl.Text = Text;
+		}
 		public List<string> Click(string Tag)
 		{
 			ToolBar toolBar = this.Form.toolBarBase;
