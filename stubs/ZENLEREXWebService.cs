@@ -27,6 +27,10 @@ namespace ZENLEREX.WebService
 					case "PM_TaxRate_QueryAll":
 						DataOut = this.ReadDataFile();
 						return true;
+					case "PM_TaxRate_Insert":
+						this.WriteDataFile(DataIn);
+						DataOut = new DataSet();
+						return true;
 				}
 				throw new InvalidOperationException("服务器没有操作\"" + ObjectCode + "\"！");
 			}
@@ -65,6 +69,22 @@ namespace ZENLEREX.WebService
 			myDataSet.Tables.Remove(dtGrid);
 			myDataSet.Tables.Add(dtSorted);
 			return myDataSet;
+		}
+		// Replaces the stored brackets and deductions with the request's; the open top bracket's "null" is stored empty.
+		private void WriteDataFile(DataSet DataIn)
+		{
+			DataSet myDataSet = this.CreateDataSet();
+			foreach (DataTable myDataTable in myDataSet.Tables)
+			{
+				foreach (DataRow dr in DataIn.Tables[myDataTable.TableName].Rows)
+				{
+					DataRow myDataRow = myDataTable.NewRow();
+					foreach (DataColumn dc in myDataTable.Columns)
+						myDataRow[dc] = dr[dc.ColumnName].ToString() == "null" ? (object)DBNull.Value : dr[dc.ColumnName];
+					myDataTable.Rows.Add(myDataRow);
+				}
+			}
+			myDataSet.WriteXml(this._DataFile);
 		}
 	}
 }

@@ -35,6 +35,8 @@ namespace ZENLEREX.Client.PM.Tests
 			if (Xml != null) File.WriteAllText(this.DataFile, Xml);
 			StaticVariable.sZENLEREXWebService = new ZENLEREX.WebService.ZENLEREXWebService(this.DataFile);
 			StaticVariable.MessageBoxTitle = "薪资管理";
+			StaticVariable.UserRights.Clear();
+			StaticVariable.UserRights.Add("PM_TaxRate_Edit");
 			this.Form = new PM_TaxRate();
 			return Messages(delegate { this.Form.Show(); Application.DoEvents(); });
 		}
@@ -70,6 +72,11 @@ namespace ZENLEREX.Client.PM.Tests
 		public List<string> GridKey(Keys Key)
 		{
 			return Messages(delegate { Invoke(this.Grid, "ProcessDataGridViewKey", new KeyEventArgs(Key)); });
+		}
+		// A key that the form gets, as its own key handling (KeyPreview) takes it.
+		public List<string> FormKey(Keys Key)
+		{
+			return Messages(delegate { Invoke(this.Form, "OnKeyDown", new KeyEventArgs(Key)); });
 		}
 		public static object Invoke(object Target, string Method, object Argument)
 		{
