@@ -103,6 +103,13 @@ namespace ZENLEREX.Win.Frm
 		{
 			PrintPreviewDialog myDialog = new PrintPreviewDialog();
 			myDialog.Document = this.CreatePrintDocument(StylesCode, myControl);
+			// Mono's preview keeps a landscape page's portrait bounds: the preview gets the paper turned instead.
+			PageSettings myPageSettings = myDialog.Document.DefaultPageSettings;
+			if (myPageSettings.Landscape)
+			{
+				myPageSettings.PaperSize = new PaperSize(myPageSettings.PaperSize.PaperName, myPageSettings.PaperSize.Height, myPageSettings.PaperSize.Width);
+				myPageSettings.Landscape = false;
+			}
 			myDialog.ShowDialog(this);
 		}
 		/// <summary>

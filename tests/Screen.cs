@@ -62,11 +62,11 @@ namespace ZENLEREX.Client.PM.Tests
 			this.Grid.BeginEdit(true);
 			this.Grid.EditingControl.Text = Text;
 		}
-		public List<string> Click(string Tag)
+		public List<string> Click(string Tag, Action<Form> OnDialog = null)
 		{
 			ToolBar toolBar = this.Form.toolBarBase;
 			ToolBarButton button = toolBar.Buttons.Cast<ToolBarButton>().First(b => Tag.Equals(b.Tag));
-			return Messages(delegate { Invoke(toolBar, "OnButtonClick", new ToolBarButtonClickEventArgs(button)); });
+			return Messages(delegate { Invoke(toolBar, "OnButtonClick", new ToolBarButtonClickEventArgs(button)); }, OnDialog);
 		}
 		// A key that the grid gets, as the grid's own key handling takes it.
 		public List<string> GridKey(Keys Key)
