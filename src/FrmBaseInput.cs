@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
+using ZENLEREX.Win.Common;
 using ZENLEREX.Win.UserControl;
 
 namespace ZENLEREX.Win.Frm
@@ -15,6 +16,8 @@ namespace ZENLEREX.Win.Frm
 	{
 		// 外观编码 → 打印页面设置
 		private Hashtable htPageSettings = new Hashtable();
+		// 外观编码下的帮助文字
+		private string sHelpText = string.Empty;
 
 		public FrmBaseInput()
 		{
@@ -62,6 +65,20 @@ namespace ZENLEREX.Win.Frm
 						break;
 				}
 			}
+			foreach (DataRow dr in dsStyles.Tables["InputControlsHelp"].Rows)
+			{
+				if (dr["StylesCode"].ToString() == StylesCode)
+					this.sHelpText = dr["HelpText"].ToString();
+			}
+		}
+		/// <summary>
+		/// F1 显示本屏的帮助
+		/// </summary>
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			if (e.KeyCode == Keys.F1)
+				MessageWindow.Show(this.sHelpText, StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			base.OnKeyDown(e);
 		}
 
 		private PageSettings GetPageSettings(string StylesCode)
