@@ -10,11 +10,9 @@ namespace ZENLEREX.Client.PM.Tests
 		public void EndingARowRebuildsTheBracketsAndMovesDown()
 		{
 			this.Open(null);
-			this.Type(1, "TaxUpLimit", "3000");
-			this.Type(1, "TaxRate", "3");
+			this.Type(1, "3000", "3");
 			Assert.Empty(this.GridKey(Keys.Down));
-			this.Type(2, "TaxUpLimit", "12000");
-			this.Type(2, "TaxRate", "10");
+			this.Type(2, "12000", "10");
 			Assert.Empty(this.GridKey(Keys.Enter));
 			Assert.Equal("1,0,3000,3,0", this.Row(1));
 			Assert.Equal("2,3000,12000,10,210", this.Row(2));
@@ -44,8 +42,7 @@ namespace ZENLEREX.Client.PM.Tests
 		public void ARowThatBreaksARuleShowsItsMessageAndKeepsTheCursor(int iRow, string Up, string Rate, string Message)
 		{
 			this.Open(iRow == 1 ? null : Data(Bracket(1, 0, "3000", 3, 0) + Bracket(2, 3000, "", 8, 90), "5000", "0"));
-			this.Type(iRow, "TaxUpLimit", Up);
-			this.Type(iRow, "TaxRate", Rate);
+			this.Type(iRow, Up, Rate);
 			Assert.Equal(new string[] { Message }, this.GridKey(Keys.Enter));
 			Assert.Equal(iRow, this.Grid.Row);
 		}

@@ -13,8 +13,7 @@ namespace ZENLEREX.Client.PM.Tests
 		public void SavingStoresWhatTheScreenShows()
 		{
 			this.Open(null);
-			this.Type(1, "TaxUpLimit", "3000");
-			this.Type(1, "TaxRate", "3");
+			this.Type(1, "3000", "3");
 			this.GridKey(Keys.Enter);
 			this.Box("PM_TaxRateSet_Js").TextBoxText = "5000";
 			this.Box("PM_TaxRateSet_Add").TextBoxText = "1300";
@@ -47,8 +46,7 @@ namespace ZENLEREX.Client.PM.Tests
 			this.Open(null);
 			if (Case == "NoRight")
 				StaticVariable.UserRights.Clear();
-			this.Type(1, "TaxUpLimit", "3000");
-			this.Type(1, "TaxRate", "3");
+			this.Type(1, "3000", "3");
 			this.Box("PM_TaxRateSet_Js").TextBoxText = Case == "NoDeduction" ? "" : "5000";
 			string shown = this.Click("SaveButton").Single();
 			Assert.Equal(Message ?? shown, shown);

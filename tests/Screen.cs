@@ -54,8 +54,13 @@ namespace ZENLEREX.Client.PM.Tests
 		{
 			return string.Join(",", new string[] { "TaxGrade", "TaxLowLimit", "TaxUpLimit", "TaxRate", "QuickDeduct" }.Select(c => Convert.ToString(this.Grid[iRow, c])));
 		}
-		// Types Text into a cell as the user does, leaving the cell in edit.
-		public void Type(int iRow, string Column, string Text)
+		// Types a bracket's upper limit, then its rate, into a row as the user does, leaving the rate in edit.
+		public void Type(int iRow, string Up, string Rate)
+		{
+			this.TypeCell(iRow, "TaxUpLimit", Up);
+			this.TypeCell(iRow, "TaxRate", Rate);
+		}
+		private void TypeCell(int iRow, string Column, string Text)
 		{
 			this.Grid.Row = iRow;
 			this.Grid.Col = this.Grid.Cols[Column].Index;
