@@ -621,7 +621,7 @@ namespace ZENLEREX.Client.PM
 				myDataRow["PM_TaxRateSet_Js"]=decimal.Parse(textbox1.TextBoxText.ToString().Trim());
 			}
 			MyInputText textbox2 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Add");
-			myDataRow["PM_TaxRateSet_Add"]=decimal.Parse(textbox2.TextBoxText.ToString().Trim());
+			myDataRow["PM_TaxRateSet_Add"]=decimal.Parse(textbox2.Text.ToString().Trim());
 			myDataTable.Rows.Add(myDataRow);
 			dtDataTable=myDataTable;
 			return true;
@@ -827,8 +827,8 @@ namespace ZENLEREX.Client.PM
 						drNewRow["TaxGrade"] = iMaxRow + 1;
 						drNewRow["TaxLowLimit"] = decimal.Parse(dt.Rows[iMaxRow - 1]["TaxUpLimit"].ToString());
 						drNewRow["TaxUpLimit"] = "null";
-						if (int.Parse(dt.Rows[iMaxRow - 1]["TaxRate"].ToString()) + 5 < 100)
-							drNewRow["TaxRate"] = int.Parse(dt.Rows[iMaxRow - 1]["TaxRate"].ToString()) + 5;
+						if (decimal.Parse(dt.Rows[iMaxRow - 1]["TaxRate"].ToString()) + 5 < 100)
+							drNewRow["TaxRate"] = decimal.Parse(dt.Rows[iMaxRow - 1]["TaxRate"].ToString()) + 5;
 						else
 							drNewRow["TaxRate"] = 99;
 						drNewRow["QuickDeduct"] = 0;

@@ -22,6 +22,15 @@ namespace ZENLEREX.Client.PM.Tests
 		}
 
 		[Fact]
+		public void AFractionalRateGivesTheNewTopBracketFiveMore()
+		{
+			this.Open(null);
+			this.Type(1, "3000", "2.5");
+			Assert.Empty(this.GridKey(Keys.Enter));
+			Assert.Equal("2,3000,,7.5,150.0", this.Row(2));
+		}
+
+		[Fact]
 		public void DeletingARowRebuildsTheBrackets()
 		{
 			this.Open(Data(Bracket(1, 0, "3000", 3, 0) + Bracket(2, 3000, "12000", 10, 210) + Bracket(3, 12000, "", 20, 1410), "5000", "0"));

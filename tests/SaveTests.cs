@@ -31,8 +31,10 @@ namespace ZENLEREX.Client.PM.Tests
 		{
 			this.Open(Data(Bracket(1, 0, "3000", 3, 0) + Bracket(2, 3000, "", 8, 150), "5000", "0"));
 			this.Box("PM_TaxRateSet_Js").TextBoxText = "6000";
+			this.Box("PM_TaxRateSet_Add").TextBoxText = "";
 			Assert.Equal(new string[] { "保存完毕！" }, this.FormKey(Keys.F6));
 			Assert.Contains("<PM_TaxRateSet_Js>6000</PM_TaxRateSet_Js>", File.ReadAllText(this.DataFile));
+			Assert.Contains("<PM_TaxRateSet_Add>0</PM_TaxRateSet_Add>", File.ReadAllText(this.DataFile));
 		}
 
 		[Theory]
