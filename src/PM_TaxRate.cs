@@ -400,8 +400,8 @@ namespace ZENLEREX.Client.PM
 				this.LockLastLine();
 				MyInputText textbox1 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Js");
 				textbox1.TextBoxText= DataSource.Tables["BaseSetDataTable"].Rows[0]["PM_TaxRateSet_Js"].ToString();
-				// A stored deduction of 0 is shown as an empty box. The save check at 590 refuses
-				// that value.
+				// A stored deduction of 0 is shown as an empty box. The save check in GetBaseSetData
+				// refuses that value.
 				if (decimal.Parse(textbox1.TextBoxText) == 0)
 					textbox1.TextBoxText = "";
 				MyInputText textbox2 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Add");
@@ -689,12 +689,11 @@ namespace ZENLEREX.Client.PM
 				else
 				{
 					DataRow dr = dt.NewRow();
-					// The grade is the grid row index, so it starts at Rows.Fixed rather than at 0
-					// or 1.
+					// The grade is the grid row index, so it starts at Rows.Fixed.
 					dr["TaxGrade"] = i;
 					// The lower limit is always derived from the previous row's upper limit, and
 					// the first row always starts at 0. A lower limit typed into the grid is used
-					// only in the comparison at 652.
+					// only in the upper-above-lower check above.
 					if (i == this.gridInputAddRow.Rows.Fixed)
 						dr["TaxLowLimit"] = 0;
 					else
@@ -708,7 +707,7 @@ namespace ZENLEREX.Client.PM
 					else
 					{
 						// A blank upper limit on the grid's last row marks the open top bracket
-						// with the text "null". This text is what the code at 775 checks for. A
+						// with the text "null". This text is what the new-row step below checks for. A
 						// blank limit on any other row becomes 0, which the checks below reject
 						// unless it is the last data row.
 						if (i == this.gridInputAddRow.Rows.Count - 1)
