@@ -489,8 +489,7 @@ namespace ZENLEREX.Client.PM
 		}
 		private void PM_TaxRate_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			Keys key = e.KeyCode;    
-			if(key==Keys.F6)
+			if(e.KeyCode==Keys.F6)
 			{
 				// F6 follows the same rules as the toolbar. It works only while the Save button is
 				// enabled and the save permission check passes.
@@ -506,7 +505,7 @@ namespace ZENLEREX.Client.PM
 			AccessDataSet ADS = new AccessDataSet();
 			DataSet myDataSet = ADS.CreatInDataSet(this.ServerInsertOperationObjectCode);
 			//终止编辑状态
-			DataTable dt = new DataTable();
+			DataTable dt;
 			// Ends any cell edit so the value still being typed is included in the save.
 			this.gridInputAddRow.Col = -1;
 			if (this.GetGridData(this.gridInputAddRow.Row,out dt))
@@ -585,7 +584,7 @@ namespace ZENLEREX.Client.PM
 		//行改变操作
 		private bool ChangeRowOperation(int CurrentRow)
 		{
-			DataTable dtDataTable = new DataTable();
+			DataTable dtDataTable;
 			if (GetGridData(CurrentRow,out dtDataTable))
 			{
 				// The grid is cut back to its header rows before it is rebound, so no stale data
@@ -609,7 +608,7 @@ namespace ZENLEREX.Client.PM
 			myDataTable.Columns.Add("PM_TaxRateSet_Js");
 			DataRow myDataRow=myDataTable.NewRow();
 			MyInputText textbox1 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Js");
-			if (decimal.Parse(textbox1.Text.ToString().Trim())==0)
+			if (decimal.Parse(textbox1.Text.Trim())==0)
 			{
 				MessageWindow.Show("\"减除费用\"不能为空！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				textbox1.Focus();
@@ -618,10 +617,10 @@ namespace ZENLEREX.Client.PM
 			}
 			else
 			{
-				myDataRow["PM_TaxRateSet_Js"]=decimal.Parse(textbox1.TextBoxText.ToString().Trim());
+				myDataRow["PM_TaxRateSet_Js"]=decimal.Parse(textbox1.TextBoxText.Trim());
 			}
 			MyInputText textbox2 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Add");
-			myDataRow["PM_TaxRateSet_Add"]=decimal.Parse(textbox2.Text.ToString().Trim());
+			myDataRow["PM_TaxRateSet_Add"]=decimal.Parse(textbox2.Text.Trim());
 			myDataTable.Rows.Add(myDataRow);
 			dtDataTable=myDataTable;
 			return true;
