@@ -398,14 +398,14 @@ namespace ZENLEREX.Client.PM
 				// Lock the last row only after the data is bound, because the check reads the row
 				// above it.
 				this.LockLastLine();
-				MyInputText textbox1 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Js");
-				textbox1.TextBoxText= DataSource.Tables["BaseSetDataTable"].Rows[0]["PM_TaxRateSet_Js"].ToString();
+				MyInputText textboxDeduct = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Js");
+				textboxDeduct.TextBoxText= DataSource.Tables["BaseSetDataTable"].Rows[0]["PM_TaxRateSet_Js"].ToString();
 				// A stored deduction of 0 is shown as an empty box. The save check in GetBaseSetData
 				// refuses that value.
-				if (decimal.Parse(textbox1.TextBoxText) == 0)
-					textbox1.TextBoxText = "";
-				MyInputText textbox2 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Add");
-				textbox2.TextBoxText= DataSource.Tables["BaseSetDataTable"].Rows[0]["PM_TaxRateSet_Add"].ToString();
+				if (decimal.Parse(textboxDeduct.TextBoxText) == 0)
+					textboxDeduct.TextBoxText = "";
+				MyInputText textboxAddDeduct = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Add");
+				textboxAddDeduct.TextBoxText= DataSource.Tables["BaseSetDataTable"].Rows[0]["PM_TaxRateSet_Add"].ToString();
 			}
 			else
 				MessageWindow.Show(DataSource.Tables["Exception"].Rows[0]["Message"].ToString().Trim(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -607,20 +607,20 @@ namespace ZENLEREX.Client.PM
 			myDataTable.Columns.Add("PM_TaxRateSet_Add");
 			myDataTable.Columns.Add("PM_TaxRateSet_Js");
 			DataRow myDataRow=myDataTable.NewRow();
-			MyInputText textbox1 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Js");
-			if (decimal.Parse(textbox1.Text.Trim())==0)
+			MyInputText textboxDeduct = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Js");
+			if (decimal.Parse(textboxDeduct.Text.Trim())==0)
 			{
 				MessageWindow.Show("\"减除费用\"不能为空！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
-				textbox1.Focus();
+				textboxDeduct.Focus();
 				dtDataTable=null;
 				return false;
 			}
 			else
 			{
-				myDataRow["PM_TaxRateSet_Js"]=decimal.Parse(textbox1.TextBoxText.Trim());
+				myDataRow["PM_TaxRateSet_Js"]=decimal.Parse(textboxDeduct.TextBoxText.Trim());
 			}
-			MyInputText textbox2 = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Add");
-			myDataRow["PM_TaxRateSet_Add"]=decimal.Parse(textbox2.Text.Trim());
+			MyInputText textboxAddDeduct = (MyInputText)CommonFunction.FindControl(this, "PM_TaxRateSet_Add");
+			myDataRow["PM_TaxRateSet_Add"]=decimal.Parse(textboxAddDeduct.Text.Trim());
 			myDataTable.Rows.Add(myDataRow);
 			dtDataTable=myDataTable;
 			return true;
