@@ -733,7 +733,7 @@ namespace ZENLEREX.Client.PM
 				{
 					MessageWindow.Show("第1行税率数值错误！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					this.gridInputAddRow.Row = this.gridInputAddRow.Rows.Fixed;
-					this.gridInputAddRow.Col=int.Parse (this.gridInputAddRow.Colmns["TaxRate"].ToString());
+					this.gridInputAddRow.Col=(int)this.gridInputAddRow.Colmns["TaxRate"];
 					 dtDataTable = null;
 					return false;
 				}
